@@ -1,0 +1,73 @@
+// Stand-in for the IL hooking library: it edits the IL with Mono.Cecil, then prints it.
+using System;
+using System.Linq;
+using Mono.Cecil;
+using Mono.Cecil.Cil;
+using MonoMod.Cil;
+
+namespace MonoMod.Cil
+{
+    public enum MoveType
+    {
+        After
+    }
+
+    public class ILContext
+    {
+        public delegate void Manipulator(ILContext il);
+
+        public MethodBody Body;
+    }
+
+    public class ILCursor(ILContext il)
+    {
+        readonly MethodBody body = il.Body;
+        int index;
+
+        public bool TryGotoNext(MoveType moveType, Func<Instruction, bool> predicate)
+        {
+            var match = body.Instructions.Skip(index).FirstOrDefault(predicate);
+            if (match != null)
+            {
+                index = body.Instructions.IndexOf(match) + 1;
+            }
+            return match != null;
+        }
+
+        public void Emit(OpCode opCode) => body.Instructions.Insert(index++, Instruction.Create(opCode));
+
+        public void Emit(OpCode opCode, VariableDefinition variable) => body.Instructions.Insert(index++, Instruction.Create(opCode, variable));
+
+        public void Emit<T>(OpCode opCode, string name) =>
+            body.Instructions.Insert(index++, Instruction.Create(opCode, body.Method.Module.ImportReference(typeof(T).GetField(name))));
+    }
+
+    public static class ILPatternMatchingExt
+    {
+        public static bool MatchStfld<T>(this Instruction instruction, string name) =>
+            instruction.OpCode == OpCodes.Stfld && instruction.Operand is FieldReference field
+            && field.Name == name && field.DeclaringType.FullName == typeof(T).FullName;
+    }
+}
+
+namespace MonoMod.RuntimeDetour
+{
+    public interface IDetour
+    {
+    }
+
+    public class ILHook : IDetour
+    {
+        public ILHook(System.Reflection.MethodBase method, ILContext.Manipulator manipulator)
+        {
+            var module = ModuleDefinition.ReadModule(method.Module.FullyQualifiedName);
+            var definition = (MethodDefinition)module.LookupToken(method.MetadataToken);
+            manipulator(new ILContext { Body = definition.Body });
+
+            // Nothing here can swap running code; writing the module lays out the printed offsets.
+            module.Write(System.IO.Stream.Null);
+            Console.WriteLine(definition.DeclaringType.Name + "." + definition.Name);
+            Console.WriteLine(string.Join("\n", definition.Body.Instructions));
+        }
+    }
+}
