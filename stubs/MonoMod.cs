@@ -21,25 +21,24 @@ namespace MonoMod.Cil
 
     public class ILCursor(ILContext il)
     {
-        readonly MethodBody body = il.Body;
         int index;
 
         public bool TryGotoNext(MoveType moveType, Func<Instruction, bool> predicate)
         {
-            var match = body.Instructions.Skip(index).FirstOrDefault(predicate);
+            var match = il.Body.Instructions.Skip(index).FirstOrDefault(predicate);
             if (match != null)
             {
-                index = body.Instructions.IndexOf(match) + 1;
+                index = il.Body.Instructions.IndexOf(match) + 1;
             }
             return match != null;
         }
 
-        public void Emit(OpCode opCode) => body.Instructions.Insert(index++, Instruction.Create(opCode));
+        public void Emit(OpCode opCode) => il.Body.Instructions.Insert(index++, Instruction.Create(opCode));
 
-        public void Emit(OpCode opCode, VariableDefinition variable) => body.Instructions.Insert(index++, Instruction.Create(opCode, variable));
+        public void Emit(OpCode opCode, VariableDefinition variable) => il.Body.Instructions.Insert(index++, Instruction.Create(opCode, variable));
 
         public void Emit<T>(OpCode opCode, string name) =>
-            body.Instructions.Insert(index++, Instruction.Create(opCode, body.Method.Module.ImportReference(typeof(T).GetField(name))));
+            il.Body.Instructions.Insert(index++, Instruction.Create(opCode, il.Body.Method.Module.ImportReference(typeof(T).GetField(name))));
     }
 
     public static class ILPatternMatchingExt
