@@ -33,12 +33,14 @@ namespace MonoMod.Cil
             return match != null;
         }
 
-        public void Emit(OpCode opCode) => il.Body.Instructions.Insert(index++, Instruction.Create(opCode));
+        public void Emit(OpCode opCode) => Insert(Instruction.Create(opCode));
 
-        public void Emit(OpCode opCode, VariableDefinition variable) => il.Body.Instructions.Insert(index++, Instruction.Create(opCode, variable));
+        public void Emit(OpCode opCode, VariableDefinition variable) => Insert(Instruction.Create(opCode, variable));
 
         public void Emit<T>(OpCode opCode, string name) =>
-            il.Body.Instructions.Insert(index++, Instruction.Create(opCode, il.Body.Method.Module.ImportReference(typeof(T).GetField(name))));
+            Insert(Instruction.Create(opCode, il.Body.Method.Module.ImportReference(typeof(T).GetField(name))));
+
+        void Insert(Instruction instruction) => il.Body.Instructions.Insert(index++, instruction);
     }
 
     public static class ILPatternMatchingExt
